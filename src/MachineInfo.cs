@@ -158,7 +158,7 @@ namespace TalnoVio
             get { return _zipData; }
             // ToArray stores a copy, so later changes to the caller's array do not affect this
             // object. A null value throws.
-            set { _zipData = new byte[_zipSize]; _zipData = value.ToArray(); }
+            set { _zipData = value.ToArray(); }
         }
         public string ZipGuid
         {
